@@ -155,8 +155,7 @@ public static partial class Scenes
 
     static GameObject InitialSection(Transform prefabs)
     {
-        GameObject section = Make("InitialSection", prefabs);
-        section.AddComponent<SectionScript>();
+        GameObject section = Section(prefabs, "InitialSection");
         Element(section, "Floor", Type.BlockType, "block", 0, 20, 300, 40);
         return section;
     }
