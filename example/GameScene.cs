@@ -157,6 +157,8 @@ public static partial class Scenes
     {
         GameObject section = Section(prefabs, "InitialSection");
         Element(section, "Floor", Type.BlockType, "block", 0, 20, 300, 40);
+        // One hazard off the middle, to learn steering on.
+        Element(section, "DamageBlock", Type.DamageBlockType, "damage block", -100, 300, 30, 10, damage: true);
         return section;
     }
 

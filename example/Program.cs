@@ -19,6 +19,7 @@ public static class Program
         Engine.Reset(Application.persistentDataPath);
         SceneManager.sceneLoaded += Scenes.Build;
         SceneManager.LoadScene("MenuScene");
+        Engine.Frame();
         Console.WriteLine(StatusLine());
         string line;
         while (!Engine.quitRequested && (line = Console.ReadLine()) != null)
@@ -26,9 +27,12 @@ public static class Program
             string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) continue;
             if (words[0] == "quit") break;
+            int loads = Engine.loadCount;
             try
             {
                 Run(words);
+                // A scene that was just loaded shows its first frame.
+                if (Engine.loadCount != loads) Engine.Frame();
             }
             catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
             {
