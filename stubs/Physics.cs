@@ -75,6 +75,8 @@ namespace UnityEngine
             else { ignored.Remove((a, b)); ignored.Remove((b, a)); }
         }
 
+        public static bool GetIgnoreCollision(Collider2D a, Collider2D b) => ignored.Contains((a, b));
+
         internal static void Clear()
         {
             ignored.Clear();

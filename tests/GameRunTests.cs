@@ -1,0 +1,208 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>Endless runs, levels, pausing and continuing, played through keys, clicks and frames.</summary>
+public class GameRunTests : GameTest
+{
+    static int Saved(string file) => GameControllerScript.ReadFileNumber(file);
+
+    static bool Shown(string canvas) => Engine.Objects.Single(o => o.name == canvas).activeSelf;
+
+    static void StartEndless()
+    {
+        GameControllerScript.gameMode = 0;
+        GameControllerScript.RestartGame();
+        Engine.Frame();
+    }
+
+    static void StartLevel(int level)
+    {
+        GameControllerScript.gameMode = level;
+        GameControllerScript.RestartGame();
+        Engine.Frame();
+    }
+
+    static void Die()
+    {
+        Get<PlayerScript>("Player").Die();
+        Engine.Frame();
+    }
+
+    [Fact]
+    public void Endless_run_counts_sections_scores_speeds_up_and_saves_when_it_ends()
+    {
+        Load("MenuScene");
+        Click("Play");
+        Engine.Frame();
+        Assert.Equal("GameScene", Scene);
+
+        Engine.Frames(500);
+        int early = PlayerScript.score;
+        Assert.True(early > 0);
+        Assert.Contains("| " + early + " |", Screen);
+        Engine.Frames(2000);
+        Assert.True(LevelControllerScript.activeSectionsCounter >= 11, "sections: " + LevelControllerScript.activeSectionsCounter);
+        Assert.True(Logged("Achievement unlocked: ACHIEVEMENT_EASY_ID"));
+        Assert.True(PlayerScript.score > early);
+
+        float slow = Time.timeScale;
+        Engine.Hold(60, "left");
+        Engine.Frames(60);
+        Assert.True(Time.timeScale > slow, $"timeScale {Time.timeScale} after holding, {slow} before");
+
+        Die();
+        Assert.True(Shown("ContinueCanvas"));
+        Assert.Contains("CONTINUE", Screen);
+        Engine.Press("escape");
+        Engine.Frames(2);
+        Assert.True(Shown("EndCanvas"));
+        Assert.Contains("GAME OVER", Screen);
+
+        int score = PlayerScript.score;
+        Assert.Contains("| " + score + " | " + score + " |", Screen);
+        Assert.Equal(score, Saved("/bestScore.txt"));
+        Assert.Equal(CoinCollideScript.numCoins, Saved("/coinsCount.txt"));
+        Assert.Equal(1, Saved("ads.txt"));
+        Assert.True(Logged("Achievement ACHIEVEMENT_ID_1: 1 steps"));
+        Assert.True(Logged("Leaderboard LEADERBOARD_ID_1: " + score));
+        Assert.False(Logged("Ad shown: video"));
+    }
+
+    [Fact]
+    public void Every_fourth_game_ends_with_an_interstitial_ad()
+    {
+        GameControllerScript.WriteFileNumber("ads.txt", 3);
+        StartEndless();
+        Engine.Frames(60);
+        Die();
+        Engine.Press("escape");
+        Engine.Frame();
+
+        Assert.True(Shown("EndCanvas"));
+        Assert.True(Logged("Ad shown: video"));
+        Assert.Equal(0, Saved("ads.txt"));
+    }
+
+    [Fact]
+    public void Level_run_shows_the_attempt_completes_and_goes_on_to_the_next_level()
+    {
+        StartLevel(1);
+        Assert.Contains("ATTEMPT 1", Screen);
+        Engine.Frames(100);
+        Assert.True(PlayerScript.score > 0);
+        Assert.Equal(0f, Get<Text>("Score").color.a);
+        Assert.DoesNotContain("| " + PlayerScript.score + " |", Screen);
+
+        Engine.Frames(600);
+        Assert.True(Shown("LevelCompletedCanvas"));
+        Assert.Contains("LEVEL COMPLETED", Screen);
+        Assert.Equal(2, Saved("/unlockedLevel.txt"));
+        int coins = Saved("1.txt");
+        Assert.InRange(coins, 1, 3);
+        Assert.Equal(CoinCollideScript.coinThisPlay, coins);
+
+        Click("Next");
+        Engine.Frame();
+        Assert.Equal(2, GameControllerScript.gameMode);
+        Assert.True(Shown("GameCanvas"));
+        Assert.Contains("ATTEMPT 1", Screen);
+
+        StartLevel(36);
+        Engine.Frames(700);
+        Click("Next");
+        Engine.Frame();
+        Assert.Equal(1, GameControllerScript.gameMode);
+
+        Engine.Frames(700);
+        Click("Back");
+        Assert.Equal("LevelsScene", Scene);
+    }
+
+    [Fact]
+    public void Pause_stops_the_climb_and_resume_waits_three_seconds()
+    {
+        StartEndless();
+        Engine.Frames(100);
+        Click("Pause");
+        Assert.True(Shown("PauseCanvas"));
+        Assert.Contains("PAUSED", Screen);
+        Assert.True(Time.timeScale < 0.001f, "timeScale " + Time.timeScale);
+        int score = PlayerScript.score;
+        Engine.Frames(300);
+        Assert.Equal(score, PlayerScript.score);
+
+        Click("Resume");
+        Assert.True(Shown("ResumeCanvas"));
+        Engine.Frames(170);
+        Assert.Contains("GET READY", Screen);
+        Assert.Equal(score, PlayerScript.score);
+        Engine.Frames(20);
+        Assert.True(Shown("GameCanvas"));
+        Engine.Frames(60);
+        Assert.True(PlayerScript.score > score);
+
+        Engine.SendApplicationPause(true);
+        Engine.Frame();
+        Assert.True(Shown("PauseCanvas"));
+
+        StartLevel(1);
+        Engine.Press("escape");
+        Engine.Frame();
+        Assert.True(Shown("PauseLevelCanvas"));
+        Assert.False(Shown("PauseCanvas"));
+        Assert.Contains("LEVEL PAUSED", Screen);
+    }
+
+    [Fact]
+    public void Continue_after_a_rewarded_ad_keeps_score_and_coins_once()
+    {
+        StartEndless();
+        Engine.Frames(1800);
+        int score = PlayerScript.score, coins = CoinCollideScript.numCoins;
+        Assert.True(coins > 0, "no coins picked up");
+
+        Die();
+        Assert.Equal("5", Get<Text>("ContinueTime").text);
+        Engine.Frames(150);
+        Assert.Equal("3", Get<Text>("ContinueTime").text);
+        Click("Continue");
+        Assert.True(Logged("Ad shown: rewardedVideo"));
+        Engine.Frame();
+        Assert.True(Shown("GameCanvas"));
+        Assert.False(GameControllerScript.canContinue);
+        Assert.InRange(PlayerScript.score, score, score + 1);
+        Assert.Equal(coins, CoinCollideScript.numCoins);
+        Assert.Equal(coins, Saved("/coinsCount.txt"));
+
+        Engine.Frames(60);
+        Die();
+        Assert.True(Shown("EndCanvas"));
+        Assert.False(Shown("ContinueCanvas"));
+        Assert.True(PlayerScript.score > score);
+        Assert.Equal(PlayerScript.score, Saved("/bestScore.txt"));
+    }
+
+    [Fact]
+    public void Continue_countdown_runs_out_into_the_end_screen()
+    {
+        StartEndless();
+        Engine.Frames(60);
+        Die();
+        var seen = new List<string>();
+        for (int i = 0; i < 290; i++)
+        {
+            string t = Get<Text>("ContinueTime").text;
+            if (seen.Count == 0 || seen[seen.Count - 1] != t) seen.Add(t);
+            Engine.Frame();
+        }
+        Assert.Equal(new[] { "5", "4", "3", "2", "1" }, seen);
+        Assert.True(Shown("ContinueCanvas"));
+        Engine.Frames(20);
+        Assert.True(Shown("EndCanvas"));
+        Assert.Contains("GAME OVER", Screen);
+        Assert.True(GameControllerScript.canContinue);
+    }
+}
