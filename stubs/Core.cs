@@ -35,7 +35,7 @@ namespace UnityEngine
         public static Touch[] touches => Engine.Touches();
 
         /// <summary>Unity's name of a key, as GetKey(string) takes it.</summary>
-        public static string Name(KeyCode key)
+        private static string Name(KeyCode key)
         {
             switch (key)
             {

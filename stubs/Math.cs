@@ -14,11 +14,6 @@ namespace UnityEngine
 
         public float magnitude => (float)Math.Sqrt(x * x + y * y);
 
-        public Vector2 normalized
-        {
-            get { Vector2 v = this; v.Normalize(); return v; }
-        }
-
         public void Normalize()
         {
             float m = magnitude;
@@ -72,8 +67,6 @@ namespace UnityEngine
     public struct Quaternion
     {
         public Vector3 eulerAngles;
-
-        public static Quaternion Euler(float x, float y, float z) => new Quaternion { eulerAngles = new Vector3(x, y, z) };
     }
 
     public struct Color
@@ -105,8 +98,6 @@ namespace UnityEngine
         public Vector3 center, size;
 
         public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-
-        public Vector3 extents => size * 0.5f;
     }
 
     public static class Mathf
@@ -133,8 +124,6 @@ namespace UnityEngine
         private static System.Random rng;
 
         private static System.Random Rng => rng ??= new System.Random();
-
-        public static void InitState(int seed) { rng = new System.Random(seed); }
 
         /// <summary>Inclusive of both ends, as Unity's float Range.</summary>
         public static float Range(float min, float max) => min + (float)Rng.NextDouble() * (max - min);

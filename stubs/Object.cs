@@ -25,7 +25,7 @@ namespace UnityEngine
 
         public static bool operator !=(Object a, Object b) => !(a == b);
 
-        public override bool Equals(object other) => other is Object o ? this == o : (other == null && this == null);
+        public override bool Equals(object other) => other is Object o && this == o;
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
         public override string ToString() => name;
 
@@ -44,7 +44,7 @@ namespace UnityEngine
         public static Object[] FindObjectsOfType(Type type)
         {
             var found = new List<Object>();
-            foreach (GameObject go in Engine.SceneObjects())
+            foreach (GameObject go in Engine.Objects)
             {
                 if (!go.activeInHierarchy) continue;
                 if (type.IsInstanceOfType(go)) found.Add(go);
@@ -61,8 +61,6 @@ namespace UnityEngine
     {
         [NonSerialized] internal List<Component> components = new List<Component>();
         [NonSerialized] private bool active = true;
-
-        public GameObject() : this("New Game Object") { }
 
         /// <summary>A RectTransform among the types takes the place of the Transform, as in Unity.</summary>
         public GameObject(string name, params Type[] components)
@@ -108,17 +106,10 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in components)
-                if (!c.destroyed && type.IsInstanceOfType(c)) return c;
-            return null;
-        }
-
         /// <summary>The first active object of that name.</summary>
         public static GameObject Find(string name)
         {
-            foreach (GameObject go in Engine.SceneObjects())
+            foreach (GameObject go in Engine.Objects)
                 if (go.name == name && go.activeInHierarchy) return go;
             return null;
         }
@@ -134,7 +125,6 @@ namespace UnityEngine
         public override string name { get => gameObjectRef.name; set => gameObjectRef.name = value; }
 
         public T GetComponent<T>() => gameObjectRef.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObjectRef.GetComponent(type);
     }
 
     public class Behaviour : Component
