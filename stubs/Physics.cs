@@ -92,17 +92,18 @@ namespace UnityEngine
                 body.transform.position = body.transform.position + (Vector3)(body.velocity * dt);
             }
 
-            List<Collider2D> colliders = active.SelectMany(o => o.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
-            touching.RemoveWhere(p => !colliders.Contains(p.Item1) || !colliders.Contains(p.Item2));
+            // Bodies and boxes are taken once, after the move; contacts are reported after that.
+            var colliders = active.SelectMany(o => o.components.OfType<Collider2D>()).Where(c => c.enabled)
+                .Select(c => (collider: c, body: c.attachedRigidbody, box: c.Box())).ToList();
+            var live = new HashSet<Collider2D>(colliders.Select(c => c.collider));
+            touching.RemoveWhere(p => !live.Contains(p.Item1) || !live.Contains(p.Item2));
             for (int i = 0; i < colliders.Count; i++)
             {
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
-                    Collider2D a = colliders[i], b = colliders[j];
-                    Rigidbody2D bodyA = a.attachedRigidbody, bodyB = b.attachedRigidbody;
+                    var (a, bodyA, (minA, maxA)) = colliders[i];
+                    var (b, bodyB, (minB, maxB)) = colliders[j];
                     if ((bodyA == null && bodyB == null) || bodyA == bodyB || ignored.Contains((a, b))) continue;
-                    var (minA, maxA) = a.Box();
-                    var (minB, maxB) = b.Box();
                     bool overlap = minA.x < maxB.x && minB.x < maxA.x && minA.y < maxB.y && minB.y < maxA.y;
                     if (!overlap) { touching.Remove((a, b)); continue; }
                     if (!touching.Add((a, b))) continue;
