@@ -12,16 +12,14 @@ public static partial class Scenes
     static void BuildGame()
     {
         Camera();
-        Transform prefabs = Prefabs();
+        GamePrefabs();
 
         GameObject background = Make("Background");
         background.AddComponent<SpriteRenderer>().sprite = Art("background");
         background.AddComponent<BackgroundScript>();
-        GameObject decoration = Make("Decoration", prefabs);
-        decoration.AddComponent<SpriteRenderer>().sprite = Art("decoration", 8, 8);
         BackgroundControllerScript backgroundController = With<BackgroundControllerScript>(background, b =>
         {
-            b.decorTemplate = decoration;
+            b.decorTemplate = decorationPrefab;
             b.gameObjects = new System.Collections.Generic.List<GameObject>();
             b.translationToCreate = 1000;
         });
@@ -54,10 +52,9 @@ public static partial class Scenes
             l.cameraObject = GameObject.Find("Main Camera");
             l.player = player;
             l.splitCount = 5;
-            l.initialSection = InitialSection(prefabs);
-            l.availableSections = EndlessSections(prefabs);
-            l.levelSections = new GameObject[36];
-            for (int n = 1; n <= 36; n++) l.levelSections[n - 1] = LevelSection(prefabs, n);
+            l.initialSection = initialSectionPrefab;
+            l.availableSections = endlessSectionPrefabs;
+            l.levelSections = levelSectionPrefabs;
         });
 
         // The canvases, one per game state.
@@ -106,6 +103,24 @@ public static partial class Scenes
         playerScript.levelController = level;
         playerScript.backgroundController = backgroundController;
         playerScript.gameScore = score;
+    }
+
+    // Prefabs are assets in Unity, not scene objects: built once and kept over loads, as the level
+    // controller's static split points at them after a continue; built again after an engine reset.
+    static GameObject decorationPrefab, initialSectionPrefab;
+    static GameObject[] endlessSectionPrefabs, levelSectionPrefabs;
+
+    static void GamePrefabs()
+    {
+        if (decorationPrefab != null) return;
+        Transform prefabs = Prefabs();
+        Object.DontDestroyOnLoad(prefabs.gameObject);
+        decorationPrefab = Make("Decoration", prefabs);
+        decorationPrefab.AddComponent<SpriteRenderer>().sprite = Art("decoration", 8, 8);
+        initialSectionPrefab = InitialSection(prefabs);
+        endlessSectionPrefabs = EndlessSections(prefabs);
+        levelSectionPrefabs = new GameObject[36];
+        for (int n = 1; n <= 36; n++) levelSectionPrefabs[n - 1] = LevelSection(prefabs, n);
     }
 
     static GameObject PauseCanvas(string name, string title, GameControllerScript game)

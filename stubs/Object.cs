@@ -40,6 +40,12 @@ namespace UnityEngine
             if (!(obj is null)) Engine.QueueDestroy(obj);
         }
 
+        /// <summary>The object's root and all below it outlive scene loads.</summary>
+        public static void DontDestroyOnLoad(Object target)
+        {
+            Engine.KeepOverLoads(target is Component c ? c.gameObject : (GameObject)target);
+        }
+
         /// <summary>Active objects, or components on active objects, in an array of the asked type.</summary>
         public static Object[] FindObjectsOfType(Type type)
         {

@@ -163,6 +163,8 @@ public class GameRunTests : GameTest
         Engine.Frames(1800);
         int score = PlayerScript.score, coins = CoinCollideScript.numCoins;
         Assert.True(coins > 0, "no coins picked up");
+        int sections = LevelControllerScript.activeSectionsCounter;
+        GameObject next = LevelControllerScript.splitSections[LevelControllerScript.actualIndex1][LevelControllerScript.actualIndex2];
 
         Die();
         Assert.Equal("5", Get<Text>("ContinueTime").text);
@@ -177,7 +179,13 @@ public class GameRunTests : GameTest
         Assert.Equal(coins, CoinCollideScript.numCoins);
         Assert.Equal(coins, Saved("/coinsCount.txt"));
 
+        // The run goes on from the section it died in, with its elements, down to the player.
         Engine.Frames(60);
+        GameObject section = GameObject.Find(next.name + "(Clone)");
+        Assert.True(section != null, "no " + next.name + " after the continue");
+        Assert.True(section.transform.childCount > 2, "walls only");
+        for (int i = 0; i < 3000 && LevelControllerScript.activeSectionsCounter < sections; i++) Engine.Frame();
+        Assert.Equal(sections, LevelControllerScript.activeSectionsCounter);
         Die();
         Assert.True(Shown("EndCanvas"));
         Assert.False(Shown("ContinueCanvas"));
