@@ -179,15 +179,18 @@ public static partial class Scenes
 
     static GameObject[] EndlessSections(Transform prefabs)
     {
+        // Double coins below the coins it doubles; immunity below the block it then kills.
         GameObject coins = Section(prefabs, "CoinSection");
+        Element<DoubleCoinsBonusScript>(coins, "DoubleCoins", Type.BonusType, "double coins", 0, 40, 14);
         Coin(coins, 0, 80);
         Coin(coins, 0, 140);
         Coin(coins, 0, 200);
-        Element<DoubleCoinsBonusScript>(coins, "DoubleCoins", Type.BonusType, "double coins", 0, 270, 14);
-        Element<ImmunityBonusScript>(coins, "Immunity", Type.BonusType, "immunity", 0, 340, 14);
+        Element<ImmunityBonusScript>(coins, "Immunity", Type.BonusType, "immunity", 0, 260, 14);
+        Element(coins, "DamageBlock", Type.DamageBlockType, "damage block", 0, 340, 30, 10, damage: true);
 
         GameObject lasers = Section(prefabs, "LaserSection");
-        GameObject laser = Element(lasers, "Laser", Type.LaserType, "laser", 70, 250, 130, 6, trigger: true);
+        // At the climb's pace the button is reached while the laser is first active, the laser in its second active time.
+        GameObject laser = Element(lasers, "Laser", Type.LaserType, "laser", 70, 200, 130, 6, trigger: true);
         laser.AddComponent<LaserScript>();
         laser.AddComponent<LaserCollideScript>();
         Element<LaserButtonScript>(lasers, "LaserButton", Type.ButtonType, "laser button", 100, 100, 14).laserObject = laser;
@@ -197,7 +200,8 @@ public static partial class Scenes
         GameObject bee = Element(bees, "Bee", Type.BeeType, "bee", 100, 350, 14, 14, damage: true, trigger: true);
         Body(bee, RigidbodyType2D.Kinematic);
         bee.AddComponent<BeeScript>();
-        Element<BigJumpBonusScript>(bees, "BigJump", Type.BonusType, "big jump", 0, 150, 14);
+        // Above the height where the bee reaches a ball that does not steer.
+        Element<BigJumpBonusScript>(bees, "BigJump", Type.BonusType, "big jump", 0, 300, 14);
 
         GameObject cannons = Section(prefabs, "CannonSection");
         GameObject ball = Element(cannons, "CannonBall", Type.CannonBallType, "cannon ball", 0, 0, 8, 8, damage: true);

@@ -118,7 +118,8 @@ public static class Program
             Text text = go.GetComponent<Text>();
             if (text != null && text.enabled && text.color.a > 0) parts.Add($"text \"{text.text}\"");
             SpriteRenderer sprite = go.GetComponent<SpriteRenderer>();
-            if (sprite != null && sprite.enabled && sprite.sprite != null && sprite.color.a > 0) parts.Add("sprite " + sprite.sprite.name);
+            if (sprite != null && sprite.enabled && sprite.sprite != null && sprite.color.a > 0)
+                parts.Add("sprite " + sprite.sprite.name + (sprite.color.a < 1 ? $" (alpha {sprite.color.a:0.##})" : ""));
             Image image = go.GetComponent<Image>();
             if (image != null && image.enabled && image.sprite != null) parts.Add("image " + image.sprite.name);
             Button button = go.GetComponent<Button>();

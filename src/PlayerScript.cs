@@ -20,12 +20,13 @@ public class PlayerScript : MonoBehaviour {
     /// </summary>
     public float targetPlayerHeight = 20.0f;
 
-    public float climbVelocity = 100.0f;
-    public float moveVelocity = 150.0f;
-    public float jumpVelocity = 200.0f;
+    // Units per game-speed unit, at the elements' pace: a bee or a platform moves 10.
+    public float climbVelocity = 10.0f;
+    public float moveVelocity = 15.0f;
+    public float jumpVelocity = 20.0f;
     public float bigJumpMultiplier = 2.0f;
     // How fast a jump falls back to the normal climb.
-    public float jumpFallVelocity = 100.0f;
+    public float jumpFallVelocity = 10.0f;
     // Climb needed for each point of score.
     public float scoreHeight = 50.0f;
 

@@ -13,22 +13,12 @@ public class ElementTests : GameTest
     Vector3 AtPlayer => Player.transform.position;
     static Vector3 Above(float x, float y) => new Vector3(x, Scenes.playerHeight + y, 0);
 
-    void StartGame()
-    {
-        GameControllerScript.gameMode = 0;
-        GameControllerScript.RestartGame();
-        Engine.Frame();
-    }
-
     /// <summary>The run without its climb: no section comes down to the player.</summary>
     void StartStill()
     {
-        StartGame();
+        StartEndless();
         PlayerScript.climbVelocity = 0;
     }
-
-    /// <summary>The player climbs through the sections without touching them.</summary>
-    void Untouchable() => Player.GetComponent<BoxCollider2D>().enabled = false;
 
     /// <summary>A prefab element's copy in the live initial section, which the level controller activates.</summary>
     static GameObject Spawn(string prefab, Vector3 at)
@@ -39,15 +29,21 @@ public class ElementTests : GameTest
         return go;
     }
 
+    /// <summary>The endless run at its own pace with only that section of the scene; the first copy is returned.</summary>
+    static GameObject StartIn(string section)
+    {
+        StartEndless(section);
+        return LevelControllerScript.lastSection;
+    }
+
+    static GameObject Child(GameObject section, string name) => section.transform.Cast<Transform>().First(t => t.name == name).gameObject;
+
+    /// <summary>Frames until the player reaches the new section: about 26 game-speed units.</summary>
+    static void ReachSection() => Until(() => LevelControllerScript.activeSectionsCounter == 1, 2000);
+
     static GameElementScript Element(GameObject go) => go.GetComponent<GameElementScript>();
 
     static void Immune() { GameControllerScript.gotImmunity = true; GameControllerScript.immunitySeconds = 30; }
-
-    static void Until(Func<bool> done, int max = 1000)
-    {
-        for (int i = 0; i < max && !done(); i++) Engine.Frame();
-        Assert.True(done(), "not reached in " + max + " frames");
-    }
 
     /// <summary>How far the newest section goes down over n frames.</summary>
     static float Climbed(int frames)
@@ -70,30 +66,10 @@ public class ElementTests : GameTest
     }
 
     [Fact]
-    public void A_damaging_element_kills_the_player()
-    {
-        StartStill();
-        Spawn("DamageBlock", AtPlayer);
-        Engine.Frame();
-        Assert.True(PlayerScript.IsDead());
-    }
-
-    [Fact]
-    public void With_immunity_the_damaging_element_dies_instead()
-    {
-        StartStill();
-        Immune();
-        GameElementScript block = Element(Spawn("DamageBlock", AtPlayer));
-        Engine.Frame();
-        Assert.True(block.dieTask);
-        Assert.False(PlayerScript.IsDead());
-    }
-
-    [Fact]
     public void The_climb_moves_sections_down_and_raises_score_and_best_score()
     {
-        StartGame();
-        Assert.True(Climbed(60) > 0);
+        StartEndless();
+        Assert.True(Climbed(300) > 0);
         Assert.True(PlayerScript.score > 0);
         Assert.Equal(PlayerScript.score, PlayerScript.bestScore);
     }
@@ -101,7 +77,7 @@ public class ElementTests : GameTest
     [Fact]
     public void A_jump_climbs_faster_for_a_while_and_a_down_jump_moves_sections_up()
     {
-        StartGame();
+        StartEndless();
         Untouchable();
         float normal = Climbed(5);
         PlayerScript.Jump();
@@ -116,8 +92,8 @@ public class ElementTests : GameTest
     public void Steering_left_stops_at_half_the_target_width()
     {
         StartStill();
-        Engine.Hold(150, "left");
-        Engine.Frames(150);
+        Engine.Hold(450, "left");
+        Engine.Frames(450);
         Assert.Equal(-CameraRatioScript.targetWidth / 2, Player.transform.position.x);
     }
 
@@ -134,42 +110,27 @@ public class ElementTests : GameTest
     // Bonuses
 
     [Fact]
-    public void Immunity_runs_down_in_play_and_is_reset_by_a_new_section()
+    public void In_play_double_coins_doubles_the_coins_above_it_and_immunity_kills_the_block_above_it()
     {
-        StartGame();
-        GameElementScript pickup = Element(Spawn("Immunity", AtPlayer));
-        Engine.Frame();
-        Assert.True(pickup.dieTask);
-        Assert.True(GameControllerScript.gotImmunity);
+        GameObject section = StartIn("CoinSection");
+        GameElementScript block = Element(Child(section, "DamageBlock"));
+        ReachSection();
+        Until(() => GameControllerScript.doubleCoins, 600);
+        Assert.Equal(0, CoinCollideScript.coinThisPlay);
+        Until(() => GameControllerScript.gotImmunity, 1500);
+        Assert.Equal(6, CoinCollideScript.coinThisPlay);
         float seconds = GameControllerScript.immunitySeconds;
-        Assert.InRange(seconds, 29f, 30f);
-        Engine.Frames(10);
+        Until(() => block.dieTask, 600);
+        Assert.False(PlayerScript.IsDead());
         Assert.True(GameControllerScript.immunitySeconds < seconds);
-        Until(() => LevelControllerScript.activeSectionsCounter == 1);
-        Assert.Equal(0f, GameControllerScript.immunitySeconds);
+        Until(() => LevelControllerScript.activeSectionsCounter == 2, 1000);
         Assert.False(GameControllerScript.gotImmunity);
-    }
-
-    [Fact]
-    public void With_double_coins_a_coin_counts_twice()
-    {
-        StartStill();
-        Spawn("Coin", AtPlayer);
-        Engine.Frame();
-        Assert.Equal(1, CoinCollideScript.coinThisPlay);
-        Spawn("DoubleCoins", AtPlayer);
-        Engine.Frame();
-        Assert.True(GameControllerScript.doubleCoins);
-        Assert.InRange(GameControllerScript.doubleCoinsSeconds, 29f, 30f);
-        Spawn("Coin", AtPlayer);
-        Engine.Frame();
-        Assert.Equal(3, CoinCollideScript.coinThisPlay);
     }
 
     [Fact]
     public void The_jump_bonus_makes_the_player_jump()
     {
-        StartGame();
+        StartEndless();
         float normal = Climbed(1);
         GameElementScript bonus = Element(Spawn("Jump", AtPlayer));
         Assert.True(Climbed(1) > 2 * normal);
@@ -179,21 +140,26 @@ public class ElementTests : GameTest
     // Hazards
 
     [Fact]
-    public void A_laser_damages_only_while_active()
+    public void In_play_a_laser_hides_appears_disappears_and_kills_the_ball_when_met_active()
     {
-        StartStill();
-        LaserScript laser = Spawn("Laser", Above(0, 200)).GetComponent<LaserScript>();
-        Engine.Frame();
-        Assert.True(laser.Idle());
-        Until(() => laser.state == LaserScript.LaserStates.Appearing);
-        Assert.False(Element(laser.gameObject).damage);
-        Until(() => laser.Active());
-        Engine.Frame();
-        Assert.True(Element(laser.gameObject).damage);
-        Until(() => laser.state == LaserScript.LaserStates.Disappearing);
-        Engine.Frame();
-        Assert.False(Element(laser.gameObject).damage);
-        Until(() => laser.Idle());
+        GameObject section = StartIn("LaserSection");
+        LaserScript laser = Child(section, "Laser").GetComponent<LaserScript>();
+        var states = new List<LaserScript.LaserStates> { laser.state };
+        var damage = new HashSet<(LaserScript.LaserStates, bool)>();
+        Until(() =>
+        {
+            if (states[states.Count - 1] != laser.state) states.Add(laser.state);
+            damage.Add((laser.state, Element(laser.gameObject).damage));
+            return PlayerScript.IsDead();
+        }, 4000);
+        var idle = LaserScript.LaserStates.IdleState;
+        var appearing = LaserScript.LaserStates.Appearing;
+        var active = LaserScript.LaserStates.Active;
+        var disappearing = LaserScript.LaserStates.Disappearing;
+        Assert.Equal(new[] { idle, appearing, active, disappearing, idle, appearing, active }, states);
+        Assert.DoesNotContain((idle, true), damage);
+        Assert.DoesNotContain((appearing, true), damage);
+        Assert.Equal(1f, laser.GetComponent<SpriteRenderer>().color.a);
     }
 
     [Fact]
@@ -215,22 +181,27 @@ public class ElementTests : GameTest
     }
 
     [Fact]
-    public void Touching_the_button_of_an_active_laser_switches_it_off()
+    public void In_play_touching_the_laser_button_while_the_laser_is_active_switches_it_off()
     {
-        StartStill();
-        GameObject laser = Spawn("Laser", Above(0, 200));
-        Until(() => laser.GetComponent<LaserScript>().Active());
-        Spawn("LaserButton", AtPlayer).GetComponent<LaserButtonScript>().laserObject = laser;
-        Engine.Frame();
-        Assert.Equal(LaserScript.LaserStates.Disappearing, laser.GetComponent<LaserScript>().state);
+        GameObject section = StartIn("LaserSection");
+        LaserScript laser = Child(section, "Laser").GetComponent<LaserScript>();
+        GameElementScript button = Element(Child(section, "LaserButton"));
+        ReachSection();
+        while (Player.transform.position.x < button.transform.position.x)
+        {
+            Engine.Hold(1, "right");
+            Engine.Frame();
+        }
+        Until(() => button.playerTouched, 600);
+        Assert.Equal(LaserScript.LaserStates.Disappearing, laser.state);
     }
 
     [Fact]
-    public void A_cannon_fires_a_ball_upward_that_ignores_its_cannon()
+    public void In_play_a_cannon_fires_balls_upward_that_ignore_it()
     {
-        StartStill();
-        GameObject cannon = Spawn("Cannon", Above(100, 0));
-        Until(() => Engine.Objects.Any(o => o.name == "CannonBall(Clone)"));
+        GameObject cannon = Child(StartIn("CannonSection"), "Cannon");
+        Until(() => cannon == null || Engine.Objects.Any(o => o.name == "CannonBall(Clone)"), 3000);
+        Assert.True(cannon != null, "the cannon left the screen before it fired");
         GameObject ball = Engine.Objects.First(o => o.name == "CannonBall(Clone)");
         Engine.Frames(3);
         Assert.True(ball.GetComponent<Rigidbody2D>().velocity.y > 0);
@@ -239,13 +210,11 @@ public class ElementTests : GameTest
     }
 
     [Fact]
-    public void A_bee_flies_toward_the_player()
+    public void In_play_a_bee_reaches_a_ball_that_does_not_steer()
     {
-        StartStill();
-        GameObject bee = Spawn("Bee", Above(100, 100));
-        float distance = (bee.transform.position - AtPlayer).magnitude;
-        Engine.Frames(60);
-        Assert.True((bee.transform.position - AtPlayer).magnitude < distance - 5);
+        GameObject bee = Child(StartIn("BeeSection"), "Bee");
+        Until(() => PlayerScript.IsDead(), 3000);
+        Assert.True((bee.transform.position - AtPlayer).magnitude < 20);
     }
 
     [Fact]
@@ -359,16 +328,16 @@ public class ElementTests : GameTest
     [Fact]
     public void Decorations_are_made_at_the_top_as_the_player_climbs_and_dropped_below_the_screen()
     {
-        StartGame();
+        StartEndless();
         Untouchable();
         BackgroundControllerScript background = Get<BackgroundControllerScript>("Background");
         float half = CameraRatioScript.GetCameraHeight() / 2, padding = background.createDestroyPadding;
         List<GameObject> before = background.gameObjects.ToList();
-        Until(() => background.gameObjects.Count > before.Count(d => d != null), 200);
+        Until(() => background.gameObjects.Count > before.Count(d => d != null), 1100);
         GameObject decoration = background.gameObjects.Last();
         Assert.InRange(decoration.transform.position.y, half + padding - 5, half + padding);
         float y = 0;
-        Until(() => { if (decoration != null) y = decoration.transform.position.y; return decoration == null; }, 600);
+        Until(() => { if (decoration != null) y = decoration.transform.position.y; return decoration == null; }, 4000);
         Assert.True(y - padding <= -half);
     }
 

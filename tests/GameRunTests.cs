@@ -11,13 +11,6 @@ public class GameRunTests : GameTest
 
     static bool Shown(string canvas) => Engine.Objects.Single(o => o.name == canvas).activeSelf;
 
-    static void StartEndless()
-    {
-        GameControllerScript.gameMode = 0;
-        GameControllerScript.RestartGame();
-        Engine.Frame();
-    }
-
     static void StartLevel(int level)
     {
         GameControllerScript.gameMode = level;
@@ -43,15 +36,18 @@ public class GameRunTests : GameTest
         int early = PlayerScript.score;
         Assert.True(early > 0);
         Assert.Contains("| " + early + " |", Screen);
-        Engine.Frames(2000);
-        Assert.True(LevelControllerScript.activeSectionsCounter >= 11, "sections: " + LevelControllerScript.activeSectionsCounter);
-        Assert.True(Logged("Achievement unlocked: ACHIEVEMENT_EASY_ID"));
-        Assert.True(PlayerScript.score > early);
 
+        // Holding a key speeds the run up; untouchable, the ball gets through whatever sections come.
         float slow = Time.timeScale;
+        Untouchable();
         Engine.Hold(60, "left");
         Engine.Frames(60);
         Assert.True(Time.timeScale > slow, $"timeScale {Time.timeScale} after holding, {slow} before");
+        Engine.Hold(4000, "left");
+        Engine.Frames(4000);
+        Assert.True(LevelControllerScript.activeSectionsCounter >= 11, "sections: " + LevelControllerScript.activeSectionsCounter);
+        Assert.True(Logged("Achievement unlocked: ACHIEVEMENT_EASY_ID"));
+        Assert.True(PlayerScript.score > early);
 
         Die();
         Assert.True(Shown("ContinueCanvas"));
@@ -91,13 +87,12 @@ public class GameRunTests : GameTest
     {
         StartLevel(1);
         Assert.Contains("ATTEMPT 1", Screen);
-        Engine.Frames(100);
+        Engine.Frames(300);
         Assert.True(PlayerScript.score > 0);
         Assert.Equal(0f, Get<Text>("Score").color.a);
         Assert.DoesNotContain("| " + PlayerScript.score + " |", Screen);
 
-        Engine.Frames(600);
-        Assert.True(Shown("LevelCompletedCanvas"));
+        Until(() => Shown("LevelCompletedCanvas"), 4000);
         Assert.Contains("LEVEL COMPLETED", Screen);
         Assert.Equal(2, Saved("/unlockedLevel.txt"));
         int coins = Saved("1.txt");
@@ -111,12 +106,12 @@ public class GameRunTests : GameTest
         Assert.Contains("ATTEMPT 1", Screen);
 
         StartLevel(36);
-        Engine.Frames(700);
+        Until(() => Shown("LevelCompletedCanvas"), 4000);
         Click("Next");
         Engine.Frame();
         Assert.Equal(1, GameControllerScript.gameMode);
 
-        Engine.Frames(700);
+        Until(() => Shown("LevelCompletedCanvas"), 4000);
         Click("Back");
         Assert.Equal("LevelsScene", Scene);
     }
@@ -141,8 +136,7 @@ public class GameRunTests : GameTest
         Assert.Equal(score, PlayerScript.score);
         Engine.Frames(20);
         Assert.True(Shown("GameCanvas"));
-        Engine.Frames(60);
-        Assert.True(PlayerScript.score > score);
+        Until(() => PlayerScript.score > score, 400);
 
         Engine.SendApplicationPause(true);
         Engine.Frame();
@@ -159,8 +153,9 @@ public class GameRunTests : GameTest
     [Fact]
     public void Continue_after_a_rewarded_ad_keeps_score_and_coins_once()
     {
-        StartEndless();
-        Engine.Frames(1800);
+        // Dies in the second section of a fixed order that a ball which does not steer gets through.
+        StartEndless("CoinSection", "CannonSection", "PortalSection");
+        Until(() => LevelControllerScript.activeSectionsCounter == 2, 5000);
         int score = PlayerScript.score, coins = CoinCollideScript.numCoins;
         Assert.True(coins > 0, "no coins picked up");
         int sections = LevelControllerScript.activeSectionsCounter;
@@ -180,12 +175,12 @@ public class GameRunTests : GameTest
         Assert.Equal(coins, Saved("/coinsCount.txt"));
 
         // The run goes on from the section it died in, with its elements, down to the player.
+        Assert.Equal("CannonSection", next.name);
         Engine.Frames(60);
         GameObject section = GameObject.Find(next.name + "(Clone)");
         Assert.True(section != null, "no " + next.name + " after the continue");
         Assert.True(section.transform.childCount > 2, "walls only");
-        for (int i = 0; i < 3000 && LevelControllerScript.activeSectionsCounter < sections; i++) Engine.Frame();
-        Assert.Equal(sections, LevelControllerScript.activeSectionsCounter);
+        Until(() => LevelControllerScript.activeSectionsCounter == sections, 2000);
         Die();
         Assert.True(Shown("EndCanvas"));
         Assert.False(Shown("ContinueCanvas"));

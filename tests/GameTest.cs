@@ -56,6 +56,32 @@ public abstract class GameTest : IDisposable
         Engine.Frame();
     }
 
+    /// <summary>
+    /// The endless run from its first frame; with section names, only the scene's sections of those
+    /// names come after the initial one, in that order, again and again.
+    /// </summary>
+    protected static void StartEndless(params string[] sections)
+    {
+        GameControllerScript.gameMode = 0;
+        GameControllerScript.RestartGame();
+        if (sections.Length > 0)
+        {
+            LevelControllerScript.createSections = false;
+            LevelControllerScript.splitSections = new[] { sections.Select(s => Engine.Objects.First(o => o.name == s)).ToArray() };
+        }
+        Engine.Frame();
+    }
+
+    /// <summary>Runs frames until done, at most max.</summary>
+    protected static void Until(Func<bool> done, int max = 1000)
+    {
+        for (int i = 0; i < max && !done(); i++) Engine.Frame();
+        Assert.True(done(), "not reached in " + max + " frames");
+    }
+
+    /// <summary>The player climbs through the sections without touching them.</summary>
+    protected static void Untouchable() => Find("Player").GetComponent<BoxCollider2D>().enabled = false;
+
     protected static string Scene => SceneManager.GetActiveScene().name;
 
     protected static string Screen => Program.StatusLine();
