@@ -189,7 +189,8 @@ public static partial class Scenes
         Element(coins, "DamageBlock", Type.DamageBlockType, "damage block", 0, 340, 30, 10, damage: true);
 
         GameObject lasers = Section(prefabs, "LaserSection");
-        // At the climb's pace the button is reached while the laser is first active, the laser in its second active time.
+        // At the climb's pace the ball reaches the button in the laser's first active time and the
+        // laser in its second.
         GameObject laser = Element(lasers, "Laser", Type.LaserType, "laser", 70, 200, 130, 6, trigger: true);
         laser.AddComponent<LaserScript>();
         laser.AddComponent<LaserCollideScript>();
