@@ -104,7 +104,7 @@ public class PlayerScript : MonoBehaviour {
             if (gameScore != null) {
                 gameScore.IncrementScore();
             }
-            if (score > bestScore) {
+            if (GameControllerScript.gameMode == 0 && score > bestScore) {
                 bestScore = score;
             }
         }

@@ -114,6 +114,17 @@ public class GameRunTests : GameTest
         Until(() => Shown("LevelCompletedCanvas"), 4000);
         Click("Back");
         Assert.Equal("LevelsScene", Scene);
+
+        // A level run that ends leaves the endless run's saved best score as it was.
+        GameControllerScript.WriteFileNumber("/bestScore.txt", 1);
+        StartLevel(1);
+        Engine.Frames(600);
+        Assert.True(PlayerScript.score > 1);
+        Die();
+        Engine.Press("escape");
+        Engine.Frames(2);
+        Assert.True(Shown("EndCanvas"));
+        Assert.Equal(1, Saved("/bestScore.txt"));
     }
 
     [Fact]
