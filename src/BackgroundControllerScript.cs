@@ -104,7 +104,7 @@ public class BackgroundControllerScript : MonoBehaviour
         foreach(GameObject e in gameObjects)
         {
             //Add to deletion list if passed bottom screen threshold.
-            if(e.transform.position.y - createDestroyPadding <= bottomScreenHeight)
+            if(e.transform.position.y + createDestroyPadding <= bottomScreenHeight)
             {
                 // Objects are only collected here, because removing from gameObjects inside its
                 // own foreach would throw.

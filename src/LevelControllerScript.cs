@@ -346,8 +346,8 @@ public class LevelControllerScript : MonoBehaviour {
         rigidBody.angularDrag = 0.05f * InputControllerScript.maxGameSpeed;
 
         // Running time k times faster scales acceleration by k squared, so gravity follows the
-        // square of the game speed: speed 2 gives gravityScale 4.
-        rigidBody.gravityScale = InputControllerScript.maxGameSpeed * InputControllerScript.maxGameSpeed;
+        // square of the game speed: speed 2 gives gravityScale 4, times multip.
+        rigidBody.gravityScale = multip * InputControllerScript.maxGameSpeed * InputControllerScript.maxGameSpeed;
     }
 
     void AffectAngularVelocity(Rigidbody2D rigidbody) {

@@ -338,7 +338,7 @@ public class ElementTests : GameTest
         Assert.InRange(decoration.transform.position.y, half + padding - 5, half + padding);
         float y = 0;
         Until(() => { if (decoration != null) y = decoration.transform.position.y; return decoration == null; }, 4000);
-        Assert.True(y - padding <= -half);
+        Assert.True(y + padding <= -half);
     }
 
     [Fact]
